@@ -241,7 +241,7 @@ public static class Host {
     }
 
     static void Actor(bool isGame) {
-        GameObject obj = Make("actor", -3.5f, -2);
+        GameObject obj = Make("actor", -3.5f, -2.32f);
         Art(obj);
         Box(obj, 0.8f, 0.8f, false);
         obj.AddComponent<Rigidbody2D>();
