@@ -26,9 +26,8 @@ public class EnemyWeapon : MonoBehaviour {
 
     void Update() {
         if (isUsed) {
-            // The step is in local space after the rotation, so the visible path depends on this
-            // object's rotation as well as the aim vector.
-            transform.Translate(mV3Direction.x * speed * Time.deltaTime, mV3Direction.y * speed * Time.deltaTime, 0);
+            // The step is in world space, so the rotation only turns the sprite.
+            transform.Translate(mV3Direction.x * speed * Time.deltaTime, mV3Direction.y * speed * Time.deltaTime, 0, Space.World);
         }
     }
 

@@ -160,6 +160,12 @@ public class MainObject : MonoBehaviour {
 
 					GameObject newFloor = Instantiate(mFloorObjects[idx], new Vector3(floor.getLastFloor().transform.position.x, floor.getLastFloor().transform.position.y), Quaternion.identity) as GameObject;
 					mFloors.Add(newFloor);
+
+					// Each new piece brings an enemy, and a special piece a weapon item as well.
+					Spawn(mEnemies[Random.Range(0, mEnemies.Count)]);
+					if (idx > 0) {
+						Spawn(mItems[Random.Range(0, mItems.Count)]);
+					}
 				}
 			}
 		}
@@ -169,6 +175,20 @@ public class MainObject : MonoBehaviour {
 			mFloors.RemoveAt(0);
 			mDestroyFloors.Add (floor);
 		}
+	}
+	
+	/// <summary>
+	/// Copies a template at a random spawn point and marks the copy used before its Start runs;
+	/// only used copies move, fire and clean up after themselves.
+	/// </summary>
+	void Spawn(GameObject template) {
+		GameObject obj = Instantiate(template, mSpawns[Random.Range(0, mSpawns.Count)].transform.position, Quaternion.identity) as GameObject;
+		if (obj.GetComponent<Enemy>() != null) { obj.GetComponent<Enemy>().isUsed = true; }
+		if (obj.GetComponent<JumpEnemy>() != null) { obj.GetComponent<JumpEnemy>().isUsed = true; }
+		if (obj.GetComponent<SlideEnemy>() != null) { obj.GetComponent<SlideEnemy>().isUsed = true; }
+		if (obj.GetComponent<FlyEnemy>() != null) { obj.GetComponent<FlyEnemy>().isUsed = true; }
+		if (obj.GetComponent<Rocket>() != null) { obj.GetComponent<Rocket>().isUsed = true; }
+		if (obj.GetComponent<Item>() != null) { obj.GetComponent<Item>().isUsed = true; }
 	}
 	
 	void OnDestroy() {

@@ -41,4 +41,23 @@ public class TitleTests : Play {
         Assert.Null(GameObject.Find("ui_star2"));
         Assert.Equal("0", Find<Text>("ui_score").text);
     }
+
+    [Fact]
+    public void PlayEfxTakesTheFirstIdleSourceAndCutsOffTheFirstWhenAllAreBusy() {
+        SoundManager sound = SoundManager.instance;
+        AudioClip longClip = new AudioClip { name = "long", length = 1 };
+        AudioClip shortClip = new AudioClip { name = "short", length = 0.1f };
+        sound.PlayEfx(longClip);
+        sound.PlayEfx(shortClip);
+        Run("wait 0.2");
+        sound.PlayEfx(shortClip, SoundManager.LowVolume);
+        Assert.Same(shortClip, sound.efxSound2.clip);
+        Assert.Null(sound.efxSound3.clip);
+
+        sound.PlayEfx(longClip);
+        sound.PlayEfx(shortClip, SoundManager.LowVolume, SoundManager.LowPitch);
+        Assert.Same(longClip, sound.efxSound3.clip);
+        Assert.Same(shortClip, sound.efxSound.clip);
+        Assert.Equal(SoundManager.LowPitch, sound.efxSound.pitch);
+    }
 }
