@@ -48,10 +48,6 @@ namespace UnityEngine {
             this.z = z;
         }
 
-        public static Vector3 zero {
-            get { return new Vector3(0, 0, 0); }
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         }
@@ -275,7 +271,8 @@ namespace UnityEngine {
 
         public static void ShowLeaderboardUI() {
             foreach (KeyValuePair<string, List<long>> board in boards) {
-                Console.WriteLine("leaderboard " + board.Key + ": " + string.Join(", ", board.Value.OrderByDescending(s => s)));
+                string scores = board.Value.Count == 0 ? "no scores yet" : string.Join(", ", board.Value.OrderByDescending(s => s));
+                Console.WriteLine("leaderboard " + board.Key + ": " + scores);
             }
         }
 
