@@ -76,10 +76,14 @@ public class SoundManager : MonoBehaviour {
 	// G-Play Games 로그인 콜백
 	public void AuthenticateUser(bool success) {
 		if (success) {
-			// 로그인이 성공하면 리더보드로부터 최고점수를 얻어온다.
+			// 로그인이 성공하면 리더보드에서 내 최고점수를 얻어온다.
 			Social.LoadScores(SOCIAL_LB_ID, (IScore[] scores) => {
 				if (scores != null && scores.Length > 0) {
-					maxScore = scores[0].value;
+					foreach (IScore entry in scores) {
+						if (entry.userID == Social.localUser.id) {
+							maxScore = entry.value;
+						}
+					}
 				}
 			});
 		} else {

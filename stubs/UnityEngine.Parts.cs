@@ -254,41 +254,49 @@ namespace UnityEngine {
     /// <summary>Sign-in and leaderboard: signs in at once and keeps the reported scores in memory.</summary>
     public static class Social {
         public static readonly LocalUser localUser = new LocalUser();
-        /// <summary>The boards by id, each a list of the reported scores.</summary>
-        public static readonly Dictionary<string, List<long>> boards = new Dictionary<string, List<long>>();
+        /// <summary>The boards by id, each a list of the players' best scores.</summary>
+        public static readonly Dictionary<string, List<Score>> boards = new Dictionary<string, List<Score>>();
 
         public static void ReportScore(long score, string board, Action<bool> callback) {
             if (localUser.authenticated) {
-                Board(board).Add(score);
+                // A board keeps each player's best.
+                Score entry = Board(board).Find(s => s.userID == localUser.id);
+                if (entry == null) {
+                    Board(board).Add(new Score { userID = localUser.id, value = score });
+                } else {
+                    entry.value = Math.Max(entry.value, score);
+                }
             }
             callback(localUser.authenticated);
         }
 
         /// <summary>Hands the board's scores to the callback, best first.</summary>
         public static void LoadScores(string board, Action<IScore[]> callback) {
-            callback(Board(board).OrderByDescending(s => s).Select(s => (IScore)new Score { value = s }).ToArray());
+            callback(Board(board).OrderByDescending(s => s.value).ToArray());
         }
 
         public static void ShowLeaderboardUI() {
-            foreach (KeyValuePair<string, List<long>> board in boards) {
-                string scores = board.Value.Count == 0 ? "no scores yet" : string.Join(", ", board.Value.OrderByDescending(s => s));
+            foreach (KeyValuePair<string, List<Score>> board in boards) {
+                string scores = board.Value.Count == 0 ? "no scores yet" : string.Join(", ", board.Value.Select(s => s.value).OrderByDescending(s => s));
                 Console.WriteLine("leaderboard " + board.Key + ": " + scores);
             }
         }
 
-        static List<long> Board(string id) {
+        static List<Score> Board(string id) {
             if (!boards.ContainsKey(id)) {
-                boards[id] = new List<long>();
+                boards[id] = new List<Score>();
             }
             return boards[id];
         }
 
-        class Score : IScore {
+        public class Score : IScore {
+            public string userID { get; set; }
             public long value { get; set; }
         }
     }
 
     public class LocalUser {
+        public string id = "local-user";
         public bool authenticated { get; set; }
 
         public void Authenticate(Action<bool> callback) {
@@ -300,6 +308,7 @@ namespace UnityEngine {
 
 namespace UnityEngine.SocialPlatforms {
     public interface IScore {
+        string userID { get; }
         long value { get; }
     }
 }

@@ -213,7 +213,7 @@ public class GameTests : Play {
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(1234, SoundManager.instance.score);
         Assert.Equal(1234, SoundManager.instance.maxScore);
-        Assert.Contains(1234, Social.boards[SoundManager.SOCIAL_LB_ID]);
+        Assert.Contains(1234, Social.boards[SoundManager.SOCIAL_LB_ID].Select(entry => entry.value));
 
         // A lower score keeps the best.
         SoundManager.instance.score = 5;

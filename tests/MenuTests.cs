@@ -32,11 +32,13 @@ public class MenuTests : Play {
         Social.boards.Clear();
         Social.ReportScore(42, SoundManager.SOCIAL_LB_ID, result => { });
         Social.ReportScore(7, SoundManager.SOCIAL_LB_ID, result => { });
+        Social.boards[SoundManager.SOCIAL_LB_ID].Add(new Social.Score { userID = "another-player", value = 99 });
         Social.localUser.authenticated = false;
         Assert.DoesNotContain("leaderboard", Run("OnGame"));
         Assert.True(Social.localUser.authenticated);
+        // The best loaded is the player's own, not the board's top entry.
         Assert.Equal(42, SoundManager.instance.maxScore);
-        Assert.Contains("leaderboard " + SoundManager.SOCIAL_LB_ID + ": 42, 7", Run("OnGame"));
+        Assert.Contains("leaderboard " + SoundManager.SOCIAL_LB_ID + ": 99, 42", Run("OnGame"));
     }
 
     [Fact]
