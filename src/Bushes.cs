@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Bushes : MonoBehaviour {
     private MainObject main;
-    private CoverMainObject main1;
+    private CoverMainObject coverMain;
     private GameObject bush1;
 
     public bool isGame = true;
@@ -15,10 +15,10 @@ public class Bushes : MonoBehaviour {
         // Reads speed from MainObject in the game scene and from CoverMainObject on the title
         // screen; only the one chosen here is set.
         if (isGame) {
-            main = (Camera.main.GetComponent<MainObject>());
+            main = Camera.main.GetComponent<MainObject>();
         }
         else {
-            main1 = (Camera.main.GetComponent<CoverMainObject>());
+            coverMain = Camera.main.GetComponent<CoverMainObject>();
         }
         foreach (Transform child in this.transform) {
             if (child.name.Equals("bush 1")) {
@@ -34,7 +34,7 @@ public class Bushes : MonoBehaviour {
             speed = main.speed;
         }
         else {
-            speed = main1.speed;
+            speed = coverMain.speed;
         }
         transform.Translate(speed * Time.deltaTime, 0, 0);
         // Once "bush 1" moves past -6.67, the strip is shifted so that child lands back where it

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LastFloor : MonoBehaviour {
 	MainObject main;
-	CoverMainObject main1;
+	CoverMainObject coverMain;
 	public bool isGame = true;
 
 	public bool isVisible = true;
@@ -16,7 +16,7 @@ public class LastFloor : MonoBehaviour {
 		if (isGame) {
 			main = Camera.main.GetComponent<MainObject>();
 		} else {
-			main1 = Camera.main.GetComponent<CoverMainObject>();
+			coverMain = Camera.main.GetComponent<CoverMainObject>();
 		}
 	}
 	
@@ -32,8 +32,8 @@ public class LastFloor : MonoBehaviour {
 		// right caller.
 		if (isGame && main != null) {
 			main.SendMessage ("AddFloor");
-		} else if (main1 != null) {
-			main1.SendMessage ("AddFloor");
+		} else if (coverMain != null) {
+			coverMain.SendMessage ("AddFloor");
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class Mountain : MonoBehaviour {
 	public GameObject moutainBack;
 
 	MainObject main;
-	CoverMainObject main1;
+	CoverMainObject coverMain;
 	float speed;
 
 	public bool isGame = true;
@@ -19,7 +19,7 @@ public class Mountain : MonoBehaviour {
 		if (isGame) {
 			main = Camera.main.GetComponent<MainObject>();
 		} else {
-			main1 = Camera.main.GetComponent<CoverMainObject>();
+			coverMain = Camera.main.GetComponent<CoverMainObject>();
 		}
 	}
 	
@@ -28,7 +28,7 @@ public class Mountain : MonoBehaviour {
 		if (isGame) {
 			speed = main.speed * 0.15f;
 		} else {
-			speed = main1.speed * 0.15f;
+			speed = coverMain.speed * 0.15f;
 		}
 
 		// 뒤에서 앞으로 속도에 따라 움직인다.
