@@ -141,9 +141,9 @@ public class MainObject : MonoBehaviour {
 	/// </summary>
 	public void AddFloor () {
 		if (mFloors.Count > 1) {
-			GameObject firstFloor = mFloors[1] as GameObject;
-			if (firstFloor != null) {
-				Floor floor = firstFloor.GetComponent(typeof(Floor)) as Floor;
+			GameObject secondFloor = mFloors[1] as GameObject;
+			if (secondFloor != null) {
+				Floor floor = secondFloor.GetComponent(typeof(Floor)) as Floor;
 				if (floor != null && floor.getLastFloor() != null) {
 					int idx = 0;
 
