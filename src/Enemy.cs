@@ -61,13 +61,11 @@ public class Enemy : MonoBehaviour {
                     timeCount = 0;
                     if (weaponType == 1) {
                         GameObject obj = Instantiate(mStarWeapon, transform.position, Quaternion.identity) as GameObject;
-                        EnemyWeapon weapon = obj.GetComponent<EnemyWeapon>();
-                        weapon.isUsed = true;
+                        obj.GetComponent<EnemyWeapon>().isUsed = true;
                     }
                     else {
                         GameObject obj = Instantiate(mKnifeWeapon, transform.position, Quaternion.identity) as GameObject;
-                        EnemyWeapon weapon = obj.GetComponent<EnemyWeapon>();
-                        weapon.isUsed = true;
+                        obj.GetComponent<EnemyWeapon>().isUsed = true;
                     }
                 }
             }
@@ -99,19 +97,15 @@ public class Enemy : MonoBehaviour {
                 SoundManager.instance.PlayEfx(clipHit, SoundManager.LowVolume);
                 if (isDrop) {
                     GameObject obj = Instantiate(mItemCan, transform.position, Quaternion.identity) as GameObject;
-                    Item item = obj.GetComponent<Item>();
-                    item.isUsed = true;
-
-                    Rigidbody2D dieBody = obj.GetComponent<Rigidbody2D>();
-                    dieBody.AddForce(new Vector2(10, 10));
+                    obj.GetComponent<Item>().isUsed = true;
+                    obj.GetComponent<Rigidbody2D>().AddForce(new Vector2(10, 10));
                 }
 
                 this.GetComponent<SpriteRenderer>().sprite = spriteDie.sprite;
                 Rigidbody2D body = this.GetComponent<Rigidbody2D>();
                 body.velocity = Vector2.zero;
                 body.AddForce(new Vector2(5, 40));
-                // Layer 8 takes the body out of play; the original comment says the corpse moves
-                // to an invisible layer.
+                // Layer 8 takes the corpse out of play.
                 this.gameObject.layer = 8; // 시체일 때는 안보이는 레이어로
             }
         }
