@@ -69,13 +69,13 @@ public class FlyEnemy : MonoBehaviour
 					
 					if (weaponType == 1)
 					{
-						GameObject mBullet = Instantiate(mStarWeapon, transform.position, Quaternion.identity) as GameObject;
-						mBullet.GetComponent<EnemyWeapon>().isUsed = true;
+						GameObject bullet = Instantiate(mStarWeapon, transform.position, Quaternion.identity) as GameObject;
+						bullet.GetComponent<EnemyWeapon>().isUsed = true;
 					}
 					else
 					{
-						GameObject mBullet = Instantiate(mKnifeWeapon, transform.position, Quaternion.identity) as GameObject;
-						mBullet.GetComponent<EnemyWeapon>().isUsed = true;
+						GameObject bullet = Instantiate(mKnifeWeapon, transform.position, Quaternion.identity) as GameObject;
+						bullet.GetComponent<EnemyWeapon>().isUsed = true;
 					}
 				}
 			}
@@ -124,9 +124,9 @@ public class FlyEnemy : MonoBehaviour
 				//Drop Item
 				if (isDrop)
 				{
-					GameObject mCan = Instantiate(mItemCan, transform.position, Quaternion.identity) as GameObject;
-					mCan.GetComponent<Item>().isUsed = true;
-					mCan.GetComponent<Rigidbody2D>().AddForce(new Vector2(10, 10));
+					GameObject can = Instantiate(mItemCan, transform.position, Quaternion.identity) as GameObject;
+					can.GetComponent<Item>().isUsed = true;
+					can.GetComponent<Rigidbody2D>().AddForce(new Vector2(10, 10));
 				}
 				
 				GetComponent<SpriteRenderer>().sprite = spriteDie.sprite;
